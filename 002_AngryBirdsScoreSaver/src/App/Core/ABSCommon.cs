@@ -352,7 +352,7 @@ namespace App.Core
 					}
 
 					// Current Backup Id for this transaction.
-					documentPath += Path.DirectorySeparatorChar + string.Format("DrateDex_{0}_{1}", version, DateTime.Now);
+					documentPath += Path.DirectorySeparatorChar + string.Format("DrateDex_{0}_{1}", version, DateTime.Now.ToString(SaveFileLocator.DateFormat, System.Globalization.CultureInfo.InvariantCulture));
 
 					// Create directory with the back id.
 					if (!CreateDirectory(documentPath))

@@ -13,6 +13,14 @@ namespace App.Core
 			10495, 10514, 10533, 10552, 10571, 10590, 10609, 10628, 10643, 10658
 		};
 
+		public const string HighscoreFileName = StorageNames.HighScoresFile;
+
+		public const string FileFilter = "Highscore file (" + HighscoreFileName + ")|" + HighscoreFileName;
+
+		public const string SettingsFileName = StorageNames.SettingsLuaFile;
+
+		public const string SettingsFilter = "Settings file (" + SettingsFileName + ")|" + SettingsFileName;
+
 		public DevicePresenter()
 		{
 		}

@@ -4,6 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using AngryBirdsScoreSaver.ABSCommon;
 using System.IO;
+using AMDeviceLib;
+using Common.WinInterop;
 
 namespace App.Core
 {

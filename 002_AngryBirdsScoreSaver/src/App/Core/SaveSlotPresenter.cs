@@ -188,7 +188,7 @@ namespace App.Core
         {
             CurrentSate = SaveState.Saving;
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
-            SaveResult result = game.AssociatedGame.SaveGame(SaveName);
+            SaveResult result = game.AssociatedGame.LoadBackupAsync(SaveName);
 
             if (result.Success)
             {
@@ -221,7 +221,7 @@ namespace App.Core
             SaveFileLocator.Delete(AssociatedSaveData.Path);
 
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
-            SaveResult result = game.AssociatedGame.SaveGame(SaveName);
+            SaveResult result = game.AssociatedGame.LoadBackupAsync(SaveName);
 
             if (result.Success)
             {
@@ -255,7 +255,7 @@ namespace App.Core
                     "Are you sure?", System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Asterisk)
                     == System.Windows.MessageBoxResult.OK)
                 {
-                    if (game.AssociatedGame.LoadGame(AssociatedSaveData.Path))
+                    if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                         PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
                 }
                 else
@@ -263,7 +263,7 @@ namespace App.Core
             }
             else
             {
-                if (game.AssociatedGame.LoadGame(AssociatedSaveData.Path))
+                if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                     PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
             }
         }

@@ -24,7 +24,7 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
 			{
 				if (PresenterHelper.Current.CurrentDevicePresenter.AngryBirdsGames.GameCollection.Count == 1)
 				{
-					LoadSaves();
+					LoadSaves(PresenterHelper.Current.CurrentDevicePresenter.AngryBirdsGames.GameCollection[0]);
 					PresenterHelper.Current.CurrentDevicePresenter.State = States.SaveMenuEnterName;					
 				}
 				else
@@ -40,7 +40,7 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
 			{
 				if (PresenterHelper.Current.CurrentDevicePresenter.AngryBirdsGames.GameCollection.Count == 1)
 				{
-					LoadSaves();
+					LoadSaves(PresenterHelper.Current.CurrentDevicePresenter.AngryBirdsGames.GameCollection[0]);
 					PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuSelectSave;					
 				}
 				else
@@ -50,11 +50,10 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
 			}
 		}
 
-		private void LoadSaves()
+		public static void LoadSaves(AngryBirdGame game)
 		{
 			var saves = SaveFileLocator.FetchSaves();
 			var SavePres = new SaveMenuPresenter();
-			var game = PresenterHelper.Current.CurrentDevicePresenter.AngryBirdsGames.GameCollection[0];
 			saves = saves.FindAll((x) => { return x.Version == game.AssociatedGame.Version; });
 			foreach (var item in saves)
 			{

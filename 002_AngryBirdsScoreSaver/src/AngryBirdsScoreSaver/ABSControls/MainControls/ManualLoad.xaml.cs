@@ -150,11 +150,11 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
         private void OverwriteHighscore()
         {
             DispatcherOperation operation = App.CurrentApp.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => this.IsFileSaving = true));
-            SaveResult prepareResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.PrepareSaveData("SAVE_DATA_PLACEHOLDER");
-            bool saveResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.SaveFile(this.pathToHighscore, SaveOptions.HighscoreData);
+            SaveResult prepareResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.LoadBackupAsync("SAVE_DATA_PLACEHOLDER");
+            bool saveResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToHighscore, SaveOptions.HighscoreData);
             if (!string.IsNullOrEmpty(this.pathToSettings))
             {
-                bool restoreSettings = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.SaveFile(this.pathToSettings, SaveOptions.SettingsData);
+                bool restoreSettings = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToSettings, SaveOptions.SettingsData);
             }
 
             PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;

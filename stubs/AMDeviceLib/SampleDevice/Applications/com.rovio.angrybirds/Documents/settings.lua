@@ -1,0 +1,1 @@
+settings = { musicEnabled = true, soundEnabled = true }

@@ -1,0 +1,1 @@
+settings = { musicEnabled = false, soundEnabled = true }
