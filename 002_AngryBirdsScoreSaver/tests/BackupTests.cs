@@ -59,6 +59,23 @@ namespace AngryBirdsScoreSaver.Tests
         }
 
         [Fact]
+        public void Save_UnderANameTheDiskRefuses_Fails_AndLeavesLastSavePathOffTheEarlierBackup()
+        {
+            TestDevice device = new TestDevice(Game);
+            device.WriteDocument(Game, "highscores.lua", "scores");
+            DeviceAppData game = device.FirstGame();
+            Assert.True(game.LoadBackupAsync("Earlier").Success);
+            string earlier = game.LastSavePath;
+
+            // The folder's name is too long for the disk.
+            SaveResult result = game.LoadBackupAsync(new string('x', 300));
+
+            // The save screen deletes LastSavePath when a save fails.
+            Assert.False(result.Success);
+            Assert.NotEqual(earlier, game.LastSavePath);
+        }
+
+        [Fact]
         public void Load_PutsTheBackupsFilesBackOnTheDevice()
         {
             TestDevice device = new TestDevice(Game);

@@ -258,14 +258,14 @@ namespace App.Core
 			// Get game information from device.
 			string lastSavePath = GetGameInformation(BundleId);
 
+			// Update the LastSavePath file.
+			LastSavePath = lastSavePath;
+
 			// invalid LastSavePath
 			if (string.IsNullOrEmpty(lastSavePath))
 			{
 				return new SaveResult { Success = false };
 			}
-
-			// Update the LastSavePath file.
-			LastSavePath = lastSavePath;
 
 			return GameManipulator.LoadBackupAsync(lastSavePath);
 		}

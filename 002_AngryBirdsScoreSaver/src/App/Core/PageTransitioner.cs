@@ -74,6 +74,7 @@ namespace App.Core
                         content.Visibility = Visibility.Visible;
 
                         animateBasedOn.ResetAnimation();
+                        OnTransitionCompleted(EventArgs.Empty);
                     }
                     else
                     {

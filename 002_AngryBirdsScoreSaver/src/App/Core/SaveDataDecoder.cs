@@ -140,7 +140,7 @@ namespace App.Core
                                 inflateBuffer.Write(chunk, 0, chunkRead);
                             }
                         }
-                        while (chunkRead >= chunkSize);
+                        while (chunkRead > 0);
 
                         result = inflateBuffer;
                     }

@@ -218,13 +218,13 @@ namespace App.Core
         private void DoOverwriteEx()
         {
             CurrentSate = SaveState.Saving;
-            SaveFileLocator.Delete(AssociatedSaveData.Path);
 
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
             SaveResult result = game.AssociatedGame.LoadBackupAsync(SaveName);
 
             if (result.Success)
             {
+                SaveFileLocator.Delete(AssociatedSaveData.Path);
                 PresenterHelper.Current.CurrentDevicePresenter.State = States.SaveMenuComplete;
                 SaveSlotPresenter originalSave = PresenterHelper.Current.CurrentSavePresenter.SaveCollection.Find((o) => o.SaveName == SaveName);
 
@@ -257,6 +257,8 @@ namespace App.Core
                 {
                     if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                         PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
+                    else
+                        CurrentSate = SaveState.Fail;
                 }
                 else
                     CurrentSate = SaveState.Fail;
@@ -265,6 +267,8 @@ namespace App.Core
             {
                 if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                     PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
+                else
+                    CurrentSate = SaveState.Fail;
             }
         }
     }

@@ -155,9 +155,17 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
             if (!string.IsNullOrEmpty(this.pathToSettings))
             {
                 bool restoreSettings = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToSettings, SaveOptions.SettingsData);
+                saveResult &= restoreSettings;
             }
 
-            PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
+            if (saveResult)
+            {
+                PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
+            }
+            else
+            {
+                App.CurrentApp.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => this.IsFileSaving = false));
+            }
         }
     }
 }
