@@ -43,9 +43,9 @@ namespace AngryBirdsScoreSaver.Tests
             File.Delete(Path.Combine(device.DocumentsOf(Game), "highscores.lua"));
 
             slot.OverwriteCommand.Execute(null);
-            WaitFor(() => slot.CurrentSate == SaveState.Fail);
+            WaitFor(() => slot.CurrentState == SaveState.Fail);
 
-            Assert.Equal(SaveState.Fail, slot.CurrentSate);
+            Assert.Equal(SaveState.Fail, slot.CurrentState);
             Assert.Equal("first scores", File.ReadAllText(Path.Combine(slot.AssociatedSaveData.Path, "highscores.lua")));
         }
 

@@ -81,10 +81,10 @@ namespace App.Core
 	public class DeviceAppData
 	{
 		#region Member Variables
-		// Greten Shot
-		private byte[] _greenShot;
+		// Thumbnail Data
+		private byte[] _thumbnailData;
 		// Image Source
-		private BitmapSource _greenSource;
+		private BitmapSource _thumbnailSource;
 		// Game Manipulator
 		private AppDataAccess _gameManipulator;
 
@@ -117,16 +117,16 @@ namespace App.Core
 		/// </summary>
 		/// <param name="bundleId"></param>
 		/// <param name="version"></param>
-		/// <param name="greenShot"></param>
+		/// <param name="thumbnailData"></param>
 		/// <param name="udid"></param>
 		/// <param name="device"></param>
-		public DeviceAppData(string bundleId, ExistingVersions version, byte[] greenShot, string udid, DeviceConnection device)
+		public DeviceAppData(string bundleId, ExistingVersions version, byte[] thumbnailData, string udid, DeviceConnection device)
 		{
 			this.BundleId = bundleId;
 			this.Version = version;
 			this.UDID = udid;
 			this.AMDevice = device;
-			this._greenShot = greenShot;
+			this._thumbnailData = thumbnailData;
 		}
 		#endregion
 
@@ -157,12 +157,12 @@ namespace App.Core
 			get
 			{
 				// Convert this array to  image source.
-				if (_greenSource == null)
+				if (_thumbnailSource == null)
 				{
-					_greenSource = GetImageSource();
+					_thumbnailSource = GetImageSource();
 				}
 
-				return _greenSource;
+				return _thumbnailSource;
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace App.Core
 		/// <returns></returns>
 		private BitmapSource GetImageSource()
 		{
-			MemoryStream stream = new MemoryStream(_greenShot);
+			MemoryStream stream = new MemoryStream(_thumbnailData);
 			BitmapImage src = new BitmapImage();
 			src.BeginInit();
 			src.StreamSource = stream;
@@ -225,11 +225,11 @@ namespace App.Core
 		}
 
         /// <summary>
-        /// Gets the image from the green_ shot 
+        /// Gets the image from the thumbnail data.
         /// </summary>
         public void RefreshThumbnail()
         {
-            _greenSource = GetImageSource();
+            _thumbnailSource = GetImageSource();
         }
 		#endregion
 
@@ -238,25 +238,25 @@ namespace App.Core
 		/// Gets the highscore from the device and replace this machines highscore file with this one.
 		/// </summary>
 		/// <returns></returns>
-		public SaveResult LoadBackupAsync(string BundleId)
+		public SaveResult LoadBackupAsync(string saveName)
 		{
-			return AMDevice.ExecuteMethodOnDeviceThread<SaveResult, string>(delegate(string bundleID)
+			return AMDevice.ExecuteMethodOnDeviceThread<SaveResult, string>(delegate(string name)
 			{
-				return LoadBackup(bundleID);
-			}, BundleId);
+				return LoadBackup(name);
+			}, saveName);
 		}
 
 		/// <summary>
 		/// Fetches the high score from the device in separate thread.
 		/// </summary>
 		/// <returns></returns>
-		public SaveResult LoadBackup(string BundleId)
+		public SaveResult LoadBackup(string saveName)
 		{
 			// Wait for the device to respond.
 			Thread.Sleep(1000);
 
-			// Get game information from device.
-			string lastSavePath = GetGameInformation(BundleId);
+			// Create the backup folder on this machine.
+			string lastSavePath = CreateBackupFolder(saveName);
 
 			// Update the LastSavePath file.
 			LastSavePath = lastSavePath;
@@ -324,10 +324,10 @@ namespace App.Core
 
 
 		/// <summary>
-		/// Gets the game information from the device.
+		/// Creates the folder of a new backup on this machine.
 		/// </summary>
-		/// <returns></returns>
-		private string GetGameInformation(string version)
+		/// <returns>The folder, or empty if it could not be created.</returns>
+		private string CreateBackupFolder(string saveName)
 		{
 			// Application Documents path.
 			string documentPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -352,7 +352,7 @@ namespace App.Core
 					}
 
 					// Current Backup Id for this transaction.
-					documentPath += Path.DirectorySeparatorChar + string.Format("DrateDex_{0}_{1}", version, DateTime.Now.ToString(SaveFileLocator.DateFormat, System.Globalization.CultureInfo.InvariantCulture));
+					documentPath += Path.DirectorySeparatorChar + string.Format("DrateDex_{0}_{1}", saveName, DateTime.Now.ToString(SaveFileLocator.DateFormat, System.Globalization.CultureInfo.InvariantCulture));
 
 					// Create directory with the back id.
 					if (!CreateDirectory(documentPath))

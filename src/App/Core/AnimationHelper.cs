@@ -19,9 +19,9 @@ namespace App.Core
         /// <param name="autoReverse">Whether the animations play backwards after they play.</param>
         /// <param name="handoffBehavior">How the animations replace the ones already running.</param>
         /// <param name="completed">Called when the animations are done, or null.</param>
-        public static AnimationBuilder2 Animate(UIElement target, FrameworkElement storyboardOwner, IEasingFunction easing, bool autoReverse, HandoffBehavior handoffBehavior, EventHandler completed)
+        public static ElementAnimationBuilder Animate(UIElement target, FrameworkElement storyboardOwner, IEasingFunction easing, bool autoReverse, HandoffBehavior handoffBehavior, EventHandler completed)
         {
-            AnimationBuilder2 builder = new AnimationBuilder2(target, easing);
+            ElementAnimationBuilder builder = new ElementAnimationBuilder(target, easing);
             builder.StoryboardOwner = storyboardOwner;
             builder.HandoffBehavior = handoffBehavior;
             builder.Storyboard.AutoReverse = autoReverse;
@@ -125,17 +125,17 @@ namespace App.Core
     /// <summary>
     /// Builds the animations of one element, which play together.
     /// </summary>
-    public class AnimationBuilder2 : AnimationBuilder
+    public class ElementAnimationBuilder : AnimationBuilder
     {
         private readonly UIElement _Target;
         private readonly IEasingFunction _Easing;
 
         /// <summary>
-        /// Initializes the <see cref="AnimationBuilder2"/> instance.
+        /// Initializes the <see cref="ElementAnimationBuilder"/> instance.
         /// </summary>
         /// <param name="target">The element to animate.</param>
         /// <param name="easing">The easing of the animations that name none, or null.</param>
-        public AnimationBuilder2(UIElement target, IEasingFunction easing)
+        public ElementAnimationBuilder(UIElement target, IEasingFunction easing)
         {
             _Target = target;
             _Easing = easing;
@@ -144,7 +144,7 @@ namespace App.Core
         /// <summary>
         /// Fades the element in with the builder's easing.
         /// </summary>
-        public AnimationBuilder2 FadeIn(int milliseconds, FillBehavior fillBehavior)
+        public ElementAnimationBuilder FadeIn(int milliseconds, FillBehavior fillBehavior)
         {
             return FadeIn(milliseconds, _Easing, fillBehavior);
         }
@@ -152,7 +152,7 @@ namespace App.Core
         /// <summary>
         /// Fades the element in.
         /// </summary>
-        public AnimationBuilder2 FadeIn(int milliseconds, IEasingFunction easing, FillBehavior fillBehavior)
+        public ElementAnimationBuilder FadeIn(int milliseconds, IEasingFunction easing, FillBehavior fillBehavior)
         {
             TimeSpan duration = TimeSpan.FromMilliseconds(milliseconds);
             DoubleAnimation animation = new DoubleAnimation(0, 1, duration) { EasingFunction = easing, FillBehavior = fillBehavior };
@@ -172,7 +172,7 @@ namespace App.Core
         /// <param name="beginTime">When it starts, or null for at once.</param>
         /// <param name="fillBehavior">What the animation does once it ends.</param>
         /// <param name="completed">Called when it is done, or null.</param>
-        public AnimationBuilder2 TranslateX(int milliseconds, double to, double? from, IEasingFunction easing, TimeSpan? beginTime, FillBehavior fillBehavior, EventHandler completed)
+        public ElementAnimationBuilder TranslateX(int milliseconds, double to, double? from, IEasingFunction easing, TimeSpan? beginTime, FillBehavior fillBehavior, EventHandler completed)
         {
             TimeSpan duration = TimeSpan.FromMilliseconds(milliseconds);
             TranslateTransform transform = TransformAccessor.GetTransform<TranslateTransform>(_Target);

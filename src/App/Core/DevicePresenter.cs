@@ -66,7 +66,7 @@ namespace App.Core
 			set { if (games != value) { games = value; base.OnPropertyChanged("AngryBirdsGames"); } }
 		}
 
-		public static DeviceKind ResolveDeviceKind(string ProductModel, string modelNumber, string deviceColor)
+		public static DeviceKind ResolveDeviceKind(string productType, string modelNumber, string deviceColor)
 		{
 			if (!string.IsNullOrEmpty(modelNumber)) {
 				if (LookupCaches.ModelNumbers == null) {
@@ -141,7 +141,7 @@ namespace App.Core
 					return DeviceKind.Watch2LargeCellular;
 				}
 			}
-			if (!string.IsNullOrEmpty(ProductModel)) {
+			if (!string.IsNullOrEmpty(productType)) {
 				if (!string.IsNullOrEmpty(deviceColor)) {
 					if (LookupCaches.ProductTypes == null) {
 						Dictionary<string, int> productTypes = new Dictionary<string, int>(ProductTypeKeyOffsets.Length);
@@ -151,7 +151,7 @@ namespace App.Core
 						LookupCaches.ProductTypes = productTypes;
 					}
 					int productIndex;
-					if (LookupCaches.ProductTypes.TryGetValue(ProductModel, out productIndex)) {
+					if (LookupCaches.ProductTypes.TryGetValue(productType, out productIndex)) {
 						switch (productIndex) {
 						case 0:
 						case 1:
@@ -205,14 +205,14 @@ namespace App.Core
 					}
 				}
 			}
-			if (ProductModel != null) {
-				if (ProductModel.ToLower().IndexOf("ipad") > -1) {
+			if (productType != null) {
+				if (productType.ToLower().IndexOf("ipad") > -1) {
 					return DeviceKind.IPad4;
 				}
-				if (ProductModel.ToLower().IndexOf("ipod") > -1) {
+				if (productType.ToLower().IndexOf("ipod") > -1) {
 					return DeviceKind.IPod;
 				}
-				if (ProductModel.ToLower().IndexOf("watch") > -1) {
+				if (productType.ToLower().IndexOf("watch") > -1) {
 					return DeviceKind.Watch2Small;
 				}
 			}

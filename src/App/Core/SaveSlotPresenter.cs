@@ -17,7 +17,7 @@ namespace App.Core
         private string _DeviceName = string.Empty;
         private DateTime _Date = new DateTime(1, 1, 1);
         private SaveErrorInfo _SaveError;
-        private SaveState _CurrentSate;
+        private SaveState _CurrentState;
         private ICommand _SaveCommand;
         private ICommand _OverwriteCommand;
         private ICommand _LoadCommand;
@@ -94,18 +94,18 @@ namespace App.Core
         }
 
         /// <summary>
-        /// Gets or sets the current sate.
+        /// Gets or sets the current state.
         /// </summary>
-        /// <value>The current sate.</value>
-        public SaveState CurrentSate
+        /// <value>The current state.</value>
+        public SaveState CurrentState
         {
-            get { return _CurrentSate; }
+            get { return _CurrentState; }
             set
             {
-                if (_CurrentSate != value)
+                if (_CurrentState != value)
                 {
-                    _CurrentSate = value;
-                    OnPropertyChanged("CurrentSate");
+                    _CurrentState = value;
+                    OnPropertyChanged("CurrentState");
                 }
             }
         }
@@ -186,7 +186,7 @@ namespace App.Core
         /// </summary>
         private void DoSaveEx()
         {
-            CurrentSate = SaveState.Saving;
+            CurrentState = SaveState.Saving;
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
             SaveResult result = game.AssociatedGame.LoadBackupAsync(SaveName);
 
@@ -206,7 +206,7 @@ namespace App.Core
             }
             else
             {
-                CurrentSate = SaveState.Fail;
+                CurrentState = SaveState.Fail;
                 SaveError = result.Error;
                 SaveFileLocator.Delete(game.AssociatedGame.LastSavePath);
             }
@@ -217,7 +217,7 @@ namespace App.Core
         /// </summary>
         private void DoOverwriteEx()
         {
-            CurrentSate = SaveState.Saving;
+            CurrentState = SaveState.Saving;
 
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
             SaveResult result = game.AssociatedGame.LoadBackupAsync(SaveName);
@@ -233,7 +233,7 @@ namespace App.Core
             }
             else
             {
-                CurrentSate = SaveState.Fail;
+                CurrentState = SaveState.Fail;
                 SaveError = result.Error;
             }
         }
@@ -243,7 +243,7 @@ namespace App.Core
         /// </summary>
         private void DoLoadEx()
         {
-            CurrentSate = SaveState.Loading;
+            CurrentState = SaveState.Loading;
             AngryBirdGame game = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame;
 
             if (game.Version == ExistingVersions.BadPiggies)
@@ -258,17 +258,17 @@ namespace App.Core
                     if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                         PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
                     else
-                        CurrentSate = SaveState.Fail;
+                        CurrentState = SaveState.Fail;
                 }
                 else
-                    CurrentSate = SaveState.Fail;
+                    CurrentState = SaveState.Fail;
             }
             else
             {
                 if (game.AssociatedGame.ExportBackupAsync(AssociatedSaveData.Path, SaveOptions.HighscoreData))
                     PresenterHelper.Current.CurrentDevicePresenter.State = States.LoadMenuComplete;
                 else
-                    CurrentSate = SaveState.Fail;
+                    CurrentState = SaveState.Fail;
             }
         }
     }

@@ -29,7 +29,7 @@ namespace AngryBirdsScoreSaver.ABSControls.WelcomeScreen
             TransformAccessor.GetTransform<TranslateTransform>(this.logo).X = 50;
             TransformAccessor.GetTransform<TranslateTransform>(this.text).X = 50;
 
-            AnimationBuilder2 logoAnimation = AnimationHelper.Animate(logo, this, null, false, HandoffBehavior.SnapshotAndReplace, null)
+            ElementAnimationBuilder logoAnimation = AnimationHelper.Animate(logo, this, null, false, HandoffBehavior.SnapshotAndReplace, null)
                 .FadeIn(300, new SmoothEase(), FillBehavior.HoldEnd);
             logoAnimation
                 .TranslateX(300, 0, null, new SmoothEase(), null, FillBehavior.Stop, null)
@@ -37,7 +37,7 @@ namespace AngryBirdsScoreSaver.ABSControls.WelcomeScreen
 
             AnimationBuilder delay = new AnimationBuilder()
                 .Delay(100, FillBehavior.HoldEnd);
-            AnimationBuilder2 textAnimation = AnimationHelper.Animate(text, null, null, false, HandoffBehavior.SnapshotAndReplace, null)
+            ElementAnimationBuilder textAnimation = AnimationHelper.Animate(text, null, null, false, HandoffBehavior.SnapshotAndReplace, null)
                 .FadeIn(300, FillBehavior.HoldEnd);
             AnimationBuilder sequence = delay.Append(
                 textAnimation.TranslateX(300, 0, null, new SmoothEase(), null, FillBehavior.Stop, null));
