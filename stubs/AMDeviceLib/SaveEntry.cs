@@ -40,18 +40,5 @@ namespace AMDeviceLib
             string icon = Path.Combine(_Folder, IconFile);
             return File.Exists(icon) ? File.ReadAllBytes(icon) : null;
         }
-
-        /// <summary>
-        /// Tells whether two entries stand for different apps; null stands for no app.
-        /// </summary>
-        public static bool Differs(SaveEntry first, SaveEntry second)
-        {
-            if (first == null || second == null)
-            {
-                return first != second;
-            }
-
-            return first.FileName != second.FileName;
-        }
     }
 }

@@ -384,7 +384,7 @@ namespace App.Core
 			{
 				try
 				{
-					DirectoryInfo directoryInfo = Directory.CreateDirectory(path);
+					Directory.CreateDirectory(path);
 				}
 				catch
 				{

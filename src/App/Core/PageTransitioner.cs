@@ -41,15 +41,12 @@ namespace App.Core
         /// <summary>
         /// Begins the animation from the displayed snapshot to actual panel
         /// </summary>
-        /// <param name="snapShotPanel">The shapshot with current condition</param>
-        /// <param name="mainPanel">The original panel to show after animation</param>
-        /// <param name="animationBaseElement">The control on which the animation should be based on.</param>
+        /// <param name="snapshot">The shapshot with current condition</param>
+        /// <param name="content">The original panel to show after animation</param>
+        /// <param name="container">The control on which the animation should be based on.</param>
         /// <param name="direction">The direction of animation based on user mouse gesture.</param>
-        public void PlayTransition(RenderSnapshotElement snapShotPanel, RenderSnapshotElement mainPanel, FrameworkElement animationBaseElement, bool direction)
+        public void PlayTransition(RenderSnapshotElement snapshot, RenderSnapshotElement content, FrameworkElement container, bool direction)
         {
-            RenderSnapshotElement snapshot = snapShotPanel;
-            RenderSnapshotElement content = mainPanel;
-            FrameworkElement container = animationBaseElement;
             int offset = shiftValue;
             if (direction)
             {

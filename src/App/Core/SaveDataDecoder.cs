@@ -44,10 +44,10 @@ namespace App.Core
                 {
                     DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                     byte[] iv = new byte[8];
-                    int ivRead = input.Read(iv, 0, 8);
+                    input.Read(iv, 0, 8);
                     des.IV = iv;
                     byte[] key = new byte[8];
-                    int keyRead = input.Read(key, 0, 8);
+                    input.Read(key, 0, 8);
                     bool keyIsEmpty = true;
 
                     foreach (byte keyByte in key)
@@ -83,19 +83,19 @@ namespace App.Core
                     ICryptoTransform decryptor = des.CreateDecryptor();
                     int inputBlockSize = decryptor.InputBlockSize;
                     int outputBlockSize = decryptor.OutputBlockSize;
-                    byte[] outputBlock = new byte[decryptor.OutputBlockSize];
-                    byte[] inputBlock = new byte[decryptor.InputBlockSize];
+                    byte[] outputBlock = new byte[outputBlockSize];
+                    byte[] inputBlock = new byte[inputBlockSize];
                     int position = (int)input.Position;
 
                     while (position + inputBlockSize < input.Length)
                     {
-                        int blockRead = input.Read(inputBlock, 0, inputBlockSize);
+                        input.Read(inputBlock, 0, inputBlockSize);
                         int written = decryptor.TransformBlock(inputBlock, 0, inputBlockSize, outputBlock, 0);
                         decryptBuffer.Write(outputBlock, 0, written);
                         position += inputBlockSize;
                     }
 
-                    int finalRead = input.Read(inputBlock, 0, (int)(input.Length - position));
+                    input.Read(inputBlock, 0, (int)(input.Length - position));
                     byte[] finalBlock = decryptor.TransformFinalBlock(inputBlock, 0, (int)(input.Length - position));
                     decryptBuffer.Write(finalBlock, 0, finalBlock.Length);
                     source = decryptBuffer;
@@ -156,7 +156,7 @@ namespace App.Core
                 else
                 {
                     byte[] remaining = new byte[input.Length - input.Position];
-                    int remainingRead = input.Read(remaining, 0, remaining.Length);
+                    input.Read(remaining, 0, remaining.Length);
                     return remaining;
                 }
             }

@@ -82,14 +82,14 @@ namespace App.Core
 
                 foreach (string file in knownFiles)
                 {
-                    bool removed = currentFiles.Remove(file);
+                    currentFiles.Remove(file);
                 }
 
                 if (currentFiles.Count > 0)
                 {
                     string sourcePath = ResourceLocator.GetString(1032) + currentFiles[0];
                     FileStream target = new FileStream(ResourceLocator.GetString(1061), FileMode.Create);
-                    bool copied = archive.CopyFromDevice(sourcePath, target, 4096, false, null);
+                    archive.CopyFromDevice(sourcePath, target, 4096, false, null);
                     target.Close();
                 }
             }
@@ -114,9 +114,8 @@ namespace App.Core
                 }
 
                 byte[] thumbnail = GetThumbnail(entry.Value);
-                string deviceId = connection.DeviceId;
 
-                records.Add(new DeviceAppData(entry.Value.FileName, GetVersion(entry.Key), thumbnail, deviceId, connection));
+                records.Add(new DeviceAppData(entry.Value.FileName, GetVersion(entry.Key), thumbnail, connection.DeviceId, connection));
                 DebugLog.Trace(entry.Key);
             }
             return records;
@@ -163,7 +162,7 @@ namespace App.Core
                     return ExistingVersions.AngryBirdsRio;
                 }	
             }
-            if (fileName.ToLower().IndexOf(ResourceLocator.GetString(1236)) > -1)
+            if (lowerName.IndexOf(ResourceLocator.GetString(1236)) > -1)
             {
                 if (lowerName.IndexOf(ResourceLocator.GetString(1227)) > -1)
                 {
@@ -174,8 +173,8 @@ namespace App.Core
                     return ExistingVersions.AngryBirdsSpace;
                 }
             }
-            if (fileName.ToLower().IndexOf(ResourceLocator.GetString(1247)) > -1
-                || fileName.ToLower().IndexOf(ResourceLocator.GetString(1262)) > -1)
+            if (lowerName.IndexOf(ResourceLocator.GetString(1247)) > -1
+                || lowerName.IndexOf(ResourceLocator.GetString(1262)) > -1)
             {
                 if (lowerName.IndexOf(ResourceLocator.GetString(1281)) > -1)
                 {
@@ -207,7 +206,7 @@ namespace App.Core
             {
                 byte[] thumbnail;
 
-                if (SaveEntry.Differs(saveEntry, null))
+                if (saveEntry != null)
                 {
                     if (thumbnailCache.TryGetValue(saveEntry.FileName, out thumbnail))
                     {
@@ -223,9 +222,7 @@ namespace App.Core
 
                 if (data != null)
                 {
-                    MemoryStream resized;
-
-                    using (resized = ImageResizer.ResizeToSquare(dataStream, (int)(50D * (double)dpi / 96D), (int)(50D * (double)dpi / 96D)))
+                    using (MemoryStream resized = ImageResizer.ResizeToSquare(dataStream, (int)(50D * dpi / 96D), (int)(50D * dpi / 96D)))
                     {
                         if (resized != null)
                         {

@@ -1,7 +1,5 @@
 #pragma warning disable CS1591
 
-#pragma warning disable 1591
-
 namespace AngryBirdsScoreSaver.ABSControls.Icons
 {
     using System.Windows.Controls;

@@ -149,13 +149,12 @@ namespace AngryBirdsScoreSaver.ABSControls.MainControls
 
         private void OverwriteHighscore()
         {
-            DispatcherOperation operation = App.CurrentApp.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => this.IsFileSaving = true));
-            SaveResult prepareResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.LoadBackupAsync("SAVE_DATA_PLACEHOLDER");
+            App.CurrentApp.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => this.IsFileSaving = true));
+            PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.LoadBackupAsync("SAVE_DATA_PLACEHOLDER");
             bool saveResult = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToHighscore, SaveOptions.HighscoreData);
             if (!string.IsNullOrEmpty(this.pathToSettings))
             {
-                bool restoreSettings = PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToSettings, SaveOptions.SettingsData);
-                saveResult &= restoreSettings;
+                saveResult &= PresenterHelper.Current.CurrentDevicePresenter.CurrentGame.AssociatedGame.ExportBackupAsync(this.pathToSettings, SaveOptions.SettingsData);
             }
 
             if (saveResult)
